@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScriptableArmorDye : ScriptableObject
+{
+    public ColorAdjustShader_Profile _dyeParams;
+}
