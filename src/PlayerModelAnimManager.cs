@@ -112,11 +112,11 @@ public class PlayerModelAnimManager : MonoBehaviour
     {
         _pCombat._meleeHitBox.enabled = true;
 
-        // StopCoroutine with a string name only stops coroutines started by that same name; this
-        // one is started from an IEnumerator, so an earlier timer can keep running and shut the
-        // hitbox off early on a quick second swing.
+        // StopCoroutine with a string name only stops coroutines started by that same name, so the
+        // timer is started by name too: a quick second swing stops the first timer and keeps its
+        // hitbox for the full time.
         StopCoroutine("Reset_Hitboxes");
-        StartCoroutine(Reset_Hitboxes());
+        StartCoroutine("Reset_Hitboxes");
     }
 
     public void Init_JumpHitboxCollider()
