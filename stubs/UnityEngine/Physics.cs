@@ -60,10 +60,11 @@ namespace UnityEngine
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask) => Colliders(layerMask).Any(box =>
         {
+            Vector3 min = box.min, max = box.max;
             float squared = 0;
             for (int axis = 0; axis < 3; axis++)
             {
-                float gap = Math.Clamp(position[axis], box.min[axis], box.max[axis]) - position[axis];
+                float gap = Math.Clamp(position[axis], min[axis], max[axis]) - position[axis];
                 squared += gap * gap;
             }
             return squared <= radius * radius;
@@ -76,10 +77,11 @@ namespace UnityEngine
             hit = default;
             foreach (BoxCollider box in Colliders(layerMask))
             {
+                Vector3 min = box.min, max = box.max;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
                 for (int axis = 0; axis < 3; axis++)
                 {
-                    float low = box.min[axis] - radius, high = box.max[axis] + radius;
+                    float low = min[axis] - radius, high = max[axis] + radius;
                     if (direction[axis] == 0)
                     {
                         if (origin[axis] < low || origin[axis] > high)
