@@ -25,8 +25,8 @@ public class PlayerModelAnimManager : MonoBehaviour
     public void Set_TailMovementCondition()
     {
         //if not visible, dont.
-        if(_raceModel._tailDisplays[_raceModel._SetTailIndex]
-                      .transform.parent.gameObject == null)
+        if(!_raceModel._tailDisplays[_raceModel._SetTailIndex]
+                      .transform.parent.gameObject.activeInHierarchy)
             return;
 
         _raceModel._tailDisplays[_raceModel._SetTailIndex]

@@ -996,7 +996,7 @@ public class PlayerRaceModel : MonoBehaviour
 
     /// <summary>
     /// Picks the sheathed light weapon mesh by bottom weight: at most -20 skinny, from above -20 to
-    /// below 90 medium, above 90 fat. The chosen renderer goes into slot 0 of the sheathed list.
+    /// below 90 medium, 90 and above fat. The chosen renderer goes into slot 0 of the sheathed list.
     /// All three start hidden, and only _bottomWeight at Start counts.
     /// </summary>
     void Init_LightMeleeVisualSetting()
@@ -1020,7 +1020,7 @@ public class PlayerRaceModel : MonoBehaviour
             _sheathedWeaponRenders[0] = _sheathedDagger_med.GetComponent<MeshRenderer>();
         }
         //Light With Fat Body: Fat
-        if (_bottomWeight > 90)
+        if (_bottomWeight >= 90)
         {
             _sheathedDagger_skinny.SetActive(false);
             _sheathedDagger_med.SetActive(false);
