@@ -252,10 +252,10 @@ public class PlayerModelAnimManager : MonoBehaviour
         {
             StatusEntity _entity = _player.GetComponent<StatusEntity>();
 
-            // The chained assignment writes the reduced stamina to Network_currentStamina and to
+            // The chained assignment writes the reduced stamina to _currentStamina and to
             // newStamina in one step; Change_Stamina then gets the same value. Only the server
             // does this, so a dash costs stamina once and not once per client.
-            int newStamina = _entity.Network_currentStamina = _entity._currentStamina - 
+            int newStamina = _entity._currentStamina = _entity._currentStamina - 
                                                               GameManager._current._statLogics._dashStaminaCost;
 
             _player.GetComponent<StatusEntity>().Change_Stamina(newStamina);
