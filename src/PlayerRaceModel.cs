@@ -464,7 +464,7 @@ public class PlayerRaceModel : MonoBehaviour
             GetComponentInChildren<Animator>().CrossFade("Idle_02", 0.12f, 0);
             _isIdleAnim = false;
             // Cooldown before the next alternate idle is between 6.85 and 20.25 seconds.
-            Invoke("ResetIdleAlt", Random.Range(6.85f, 20.0f + 0.25f));
+            Invoke("ResetIdleAlt", Random.Range(6.85f, 20.25f));
         }
     }
 
@@ -679,7 +679,7 @@ public class PlayerRaceModel : MonoBehaviour
         if (_time <= 0)
             _time = 0;
 
-        _eyeConditionIsInfinite = (_time <= 0) ? true : false;
+        _eyeConditionIsInfinite = _time <= 0;
 
         _currentEyeCondition = _eyeCondition;
 
@@ -692,7 +692,7 @@ public class PlayerRaceModel : MonoBehaviour
         if (_time <= 0)
             _time = 0;
 
-        _mouthConditionIsInfinite = (_time <= 0) ? true : false;
+        _mouthConditionIsInfinite = _time <= 0;
 
 
         _currentMouthCondition = _mouthCondition;
