@@ -256,7 +256,7 @@ public class PlayerModelAnimManager : MonoBehaviour
             // newStamina in one step; Change_Stamina then gets the same value. Only the server
             // does this, so a dash costs stamina once and not once per client.
             int newStamina = _entity._currentStamina = _entity._currentStamina - 
-                                                              GameManager._current._statLogics._dashStaminaCost;
+                                                       GameManager._current._statLogics._dashStaminaCost;
 
             _player.GetComponent<StatusEntity>().Change_Stamina(newStamina);
         }
